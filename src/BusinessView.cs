@@ -77,7 +77,7 @@ public class BusinessView : MonoBehaviour
 			
 			// Positions from icon1's sprite; icon1 and icon2 share the same sprite, so the sizes
 			// match.
-			icon1.transform.localPosition = new Vector3(112 - 1f * icon1.sprite.rect.width/2, -92 + 1f*icon1.sprite.rect.height/2, 0);
+			icon2.transform.localPosition = new Vector3(112 - 1f * icon1.sprite.rect.width/2, -92 + 1f*icon1.sprite.rect.height/2, 0);
 			
 
 			

@@ -44,9 +44,9 @@ public class LocalPoliticsScreen : MonoBehaviour {
 			activities [i].GetComponent<ActivityView> ().SetModel ((ActivityModel)cloned [i]);
         }
 
-        // Progress is the share of the current group's convinceFactor already earned; currentGroup
-        // is 1-based.
-        targetProgress = BPModel.groupProgress / ((VoterGroupModel)BPModel.voterGroups[BPModel.currentGroup - 1]).convinceFactor;
+        // Progress is the share of the current group's convinceFactor already earned; voterGroups
+        // is indexed by the 1-based group id.
+        targetProgress = BPModel.groupProgress / ((VoterGroupModel)BPModel.voterGroups[BPModel.currentGroupId - 1]).convinceFactor;
         // Starting the displayed value at the target skips the catch-up animation on first show.
         groupProgress = targetProgress;
 

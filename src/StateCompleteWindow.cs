@@ -19,9 +19,8 @@ public class StateCompleteWindow : MonoBehaviour {
     public void UpdateData(StateModel state) {
         bodyTb.text = "You won " + state.name + ". A new list of businesses awaits you!";
 
-        // The crest comes from BPModel.currentState rather than the passed state, so the two must
-        // agree; crest files are numbered from 0.
-        Sprite img = Resources.Load("crests/crest" + (BPModel.currentState - 1), typeof(Sprite)) as Sprite;
+        // The crest is the won state's; crest files are numbered from 0.
+        Sprite img = Resources.Load("crests/crest" + (state.id - 1), typeof(Sprite)) as Sprite;
         crestImage.sprite = img;
 
     }
