@@ -101,6 +101,10 @@ public static class Program {
     }
 
     static string Blocked(Button button) {
+        // The loading cover lies over the whole screen until the game removes it.
+        if (BPGame.instance.loading) {
+            return "under the loading cover";
+        }
         if (!button.gameObject.activeInHierarchy) {
             return "inactive";
         }
