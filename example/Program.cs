@@ -171,12 +171,14 @@ public static class Program {
         return result;
     }
 
-    static Image[] Children(GameObject parent, string name, int count) {
-        return Make(name, count, n => {
+    static Image[] Children(GameObject parent, string[] names) {
+        return names.Select(n => {
             GameObject child = new GameObject(n);
             child.transform.SetParent(parent.transform, false);
-            return child.AddComponent<Image>();
-        });
+            Image image = child.AddComponent<Image>();
+            image.sprite = new Sprite(n);
+            return image;
+        }).ToArray();
     }
 
     /// <summary>
@@ -243,7 +245,7 @@ public static class Program {
         LocalPoliticsScreen politics = game.localPolitics.AddComponent<LocalPoliticsScreen>();
         ActivityView activity = Prefab(politics.activityPrefab, "ActivityRow").AddComponent<ActivityView>();
         activity.startBtnObject = Same(activity.startBtnObject.transform, activity.startBtn.gameObject);
-        activity.stars = Children(activity.gameObject, "star", 5);
+        activity.stars = Children(activity.gameObject, Make("star", 5, n => n));
         Into(activity.timer, activity.timeLeftTb, activity.progressFront);
 
         Prefab(game.particlePrefab, "Particle").AddComponent<BPParticle>();
@@ -254,7 +256,7 @@ public static class Program {
         Into(profile.soundButton, profile.soundImage);
         Into(profile.musicButton, profile.musicImage);
         Menu menu = game.menu.AddComponent<Menu>();
-        menu.stars = Children(menu.gameObject, "star", 4);
+        menu.stars = Children(menu.gameObject, new string[] { "managersStar", "upgradesStar", "localPoliticsStar", "endorsementsStar" });
 
         Header header = game.header.AddComponent<Header>();
         header.toggleBtn.onClick.AddListener(() => BPGame.instance.ToggleCrest());

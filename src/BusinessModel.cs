@@ -233,7 +233,7 @@ public class BusinessModel : IComparable {
         fillSpeed /= (float)Math.Pow(2, level);
 		earning = 0;
         for (int i = 1; i <= quantity; i ++) {
-			int level = BPModel.GetBusinessLevel(quantity);
+			int level = BPModel.GetBusinessLevel(i);
 			earningsMulti =  float.Parse(earningMultipliers[level]);
 			earning += earningsMulti * double.Parse(settings["baseEarnings"]);
 		}
