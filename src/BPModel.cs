@@ -485,7 +485,7 @@ public class BPModel : MonoBehaviour
 		float activityBoost1 = (float)adBoost2;
 		// Endorsement boost is a percentage: activityBoost 50 with effect 2, an ad boost of 2 and
 		// stateEffect 1 adds 1.5 * 2 * 2 * 1 = 6.
-		groupProgress += (1 + activityBoost / 100f) * activity.effect * activityBoost1;
+		groupProgress += (1 + activityBoost / 100f) * activity.effect * activityBoost1 * stateEffect;
 		// Progress is clamped to convinceFactor so the equality check below can fire.
 		groupProgress = Math.Min (groupProgress, (float)((VoterGroupModel)voterGroups[currentGroupId - 1]).convinceFactor);
 		
