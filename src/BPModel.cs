@@ -262,7 +262,7 @@ public class BPModel : MonoBehaviour
 				// Once the boost ran out while away, the overrun is subtracted; e.g. 30 s away
 				// with 10 s boost left gives 1 - 20/30 = 1/3.
 				double fullBoostTime = -adBoostTimeLeft;
-				adBoost1 = 1 - (float)(fullBoostTime / time);
+				adBoost1 = 1 - (float)(fullBoostTime / passedTime);
 			}
 		}
 

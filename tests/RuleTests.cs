@@ -65,7 +65,7 @@ public class RuleTests {
     [InlineData(1, 5, 0, 10)]
     [InlineData(3, 5, 7, 7)]
     [InlineData(3, 5, 0, 1)]
-    [InlineData(3, 0, 0, 1)]
+    [InlineData(3, 0, 5, 1)]
     public void PriceCoversTheMultiplierUpToWhatMoneyAffords(int multiplier, int quantity, int affordable, int bought) {
         BusinessModel business = Levelled();
         Func<int, double> unit = i => business.basePrice * Math.Pow(business.priceProgress, i < 10 ? i : 2 * i);
@@ -218,18 +218,18 @@ public class RuleTests {
 
     /// <summary>
     /// 30 s away from a managed business earning 1 a second: the boosted part of the absence
-    /// counts twice.
+    /// counts twice, also for a boost that started before the player left.
     /// </summary>
     [Theory]
-    [InlineData(-1.0, 30.0)]
-    [InlineData(60000.0, 60.0)]
-    [InlineData(10000.0, 40.0)]
-    public void AwayEarningsCountTheBoostedPartTwice(double boostTotal, double earned) {
+    [InlineData(-1.0, 0.0, 30.0)]
+    [InlineData(60000.0, 0.0, 60.0)]
+    [InlineData(110000.0, 100000.0, 40.0)]
+    public void AwayEarningsCountTheBoostedPartTwice(double boostTotal, double boostBeforePause, double earned) {
         double now = Utils.Now();
         Business(1).ApplyManager((ManagerModel)BPModel.managers[0]);
         Business(1).workStartTime = now - 30500;
         BPModel.pauseTime = now - 30000;
-        BPModel.adBoostStartTime = boostTotal < 0 ? -1 : now - 30000;
+        BPModel.adBoostStartTime = boostTotal < 0 ? -1 : now - 30000 - boostBeforePause;
         BPModel.adBoostTotalTime = boostTotal;
         BPModel.ProgressOnReturn();
         Assert.Equal(earned, BPModel.awayEarnings, 0.05);
@@ -240,7 +240,7 @@ public class RuleTests {
     /// Without a manager a business finishes at most the one job it was doing.
     /// </summary>
     [Theory]
-    [InlineData(false, 30500.0, 1.0, false)]
+    [InlineData(false, 2500.0, 1.0, false)]
     [InlineData(true, 30500.0, 30.0, true)]
     [InlineData(false, 500.0, 0.0, true)]
     public void AwayJobsNeedAManagerBeyondTheFirst(bool manager, double away, double earned, bool working) {
