@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using Xunit;
 
 /// <summary>
@@ -214,6 +216,26 @@ public class RuleTests {
         BPModel.UpdateAdBoostTime();
         Assert.True(canShow());
         Assert.Equal(2, politics ? BPModel.adBoost2 : BPModel.adBoost);
+    }
+
+    /// <summary>
+    /// A video that doesn't finish gives no boost, says why and lets the game welcome back again.
+    /// </summary>
+    [Theory]
+    [InlineData(ShowResult.Skipped, "skipped")]
+    [InlineData(ShowResult.Failed, "failed")]
+    public void AnUnfinishedVideoGivesNoBoostAndSaysWhy(ShowResult result, string why) {
+        TvWindow tv = new GameObject("tv").AddComponent<TvWindow>();
+        typeof(TvWindow).GetMethod("Start", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tv, null);
+        Advertisement.result = result;
+        try {
+            tv.businessBtn.onClick.Invoke();
+        } finally {
+            Advertisement.result = ShowResult.Finished;
+        }
+        Assert.Equal("No boost: the video was " + why, tv.messageTb.text);
+        Assert.Equal(-1, BPModel.adBoostStartTime);
+        Assert.False(BPGame.instance.videoPause);
     }
 
     /// <summary>
