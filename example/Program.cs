@@ -19,7 +19,9 @@ public static class Program {
         Application.persistentDataPath = args.Length > 0 ? args[0] : Environment.CurrentDirectory;
         Directory.CreateDirectory(Application.persistentDataPath);
         BuildScene();
+        // The rows that the first frame makes start on the second.
         Frames(0.2);
+        Frames(0);
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit") {
             string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -233,14 +235,17 @@ public static class Program {
         ManagerView manager = Prefab(managers.managerPrefab, "ManagerRow").AddComponent<ManagerView>();
         manager.hireBtnObject = Same(manager.hireBtnObject.transform, manager.hireBtn.gameObject);
         Into(manager.hireBtn, manager.salaryTb);
+        manager.ribbon.AddComponent<Image>().sprite = new Sprite("ribbon");
 
         UpgradeScreen upgrades = game.upgrades.AddComponent<UpgradeScreen>();
         UpgradeView upgrade = Prefab(upgrades.upgradePrefab, "UpgradeRow").AddComponent<UpgradeView>();
         Into(upgrade.hireBtnObject, upgrade.buyBtn, upgrade.priceTb);
+        upgrade.ribbon.AddComponent<Image>().sprite = new Sprite("ribbon");
 
         EndorsementsScreen endorsements = game.endorsements.AddComponent<EndorsementsScreen>();
         EndorsementView endorsement = Prefab(endorsements.endorsementPrefab, "SupporterRow").AddComponent<EndorsementView>();
         Into(endorsement.hireBtnObject, endorsement.hireBtn);
+        endorsement.ribbon.AddComponent<Image>().sprite = new Sprite("ribbon");
 
         LocalPoliticsScreen politics = game.localPolitics.AddComponent<LocalPoliticsScreen>();
         ActivityView activity = Prefab(politics.activityPrefab, "ActivityRow").AddComponent<ActivityView>();
