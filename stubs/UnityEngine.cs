@@ -415,8 +415,6 @@ namespace UnityEngine {
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<Object> destroyed = new List<Object>();
 
-        public static IEnumerable<GameObject> Objects { get { return objects.ToArray(); } }
-
         public static void RunFrame(float deltaTime) {
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
@@ -484,7 +482,7 @@ namespace UnityEngine {
         }
 
         /// <summary>
-        /// The running scripts under root, or in the whole scene when root is null.
+        /// The running scripts under root, or all the scene's scripts when root is null.
         /// </summary>
         internal static List<MonoBehaviour> Behaviours(GameObject root) {
             List<MonoBehaviour> result = new List<MonoBehaviour>();
