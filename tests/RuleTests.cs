@@ -17,7 +17,7 @@ public class RuleTests {
     /// <summary>
     /// Resets the static state that the tests share, then starts a new game as BPApp does.
     /// </summary>
-    public static void Fresh() {
+    internal static void Fresh() {
         SaveLoad.data = null;
         Application.persistentDataPath = Play.NewFolder();
         BPModel.speed = 1;
