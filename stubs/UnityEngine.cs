@@ -276,7 +276,6 @@ namespace UnityEngine {
     }
 
     public struct Quaternion {
-        public float x, y, z, w;
     }
 
     public struct Rect {

@@ -33,13 +33,9 @@ public static class Play {
     /// Rewrites the save with the game's own GameData and BinaryFormatter.
     /// </summary>
     public static void EditSave(string folder, Action<GameData> edit) {
-        string file = Path.Combine(folder, "bpData.dat");
-        GameData data;
-        using (FileStream stream = File.OpenRead(file)) {
-            data = (GameData)new BinaryFormatter().Deserialize(stream);
-        }
+        GameData data = Save(folder);
         edit(data);
-        using (FileStream stream = File.Create(file)) {
+        using (FileStream stream = File.Create(Path.Combine(folder, "bpData.dat"))) {
             new BinaryFormatter().Serialize(stream, data);
         }
     }
