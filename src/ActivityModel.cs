@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class ActivityModel : IComparable {
@@ -33,8 +34,8 @@ public class ActivityModel : IComparable {
 		iconId = int.Parse(settings["iconId"]);
 		effect = int.Parse(settings["effect"]);
 		stateId = int.Parse(settings["state"]);
-        price = float.Parse(settings["price"]);
-        totalTime = float.Parse(settings["time"]) * 3600000;
+        price = float.Parse(settings["price"], CultureInfo.InvariantCulture);
+        totalTime = float.Parse(settings["time"], CultureInfo.InvariantCulture) * 3600000;
         name = settings["name"];
         UpdateParameters();
     }
@@ -108,9 +109,9 @@ public class ActivityModel : IComparable {
     // Updates total time and price
     ///////////////////////////////////
     public void UpdateParameters() {
-		totalTime = BPModel.stateSpeed * (float)BPModel.activityTimeProgress * (float.Parse(settings["time"]) * 3600000) / BPModel.speed;
+		totalTime = BPModel.stateSpeed * (float)BPModel.activityTimeProgress * (float.Parse(settings["time"], CultureInfo.InvariantCulture) * 3600000) / BPModel.speed;
         // Price calc
-        price = float.Parse(settings["price"]) * (float)Math.Pow(priceEscalation, quantity);
+        price = float.Parse(settings["price"], CultureInfo.InvariantCulture) * (float)Math.Pow(priceEscalation, quantity);
     }
 
     ///////////////////////////////////

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class BusinessModel : IComparable {
@@ -46,8 +47,8 @@ public class BusinessModel : IComparable {
     public BusinessModel(Dictionary<string, string> data) {
 		settings = data;
         id = int.Parse(settings["id"]);
-        basePrice = float.Parse(settings["basePrice"]);
-        earning = float.Parse(settings["baseEarnings"]);
+        basePrice = float.Parse(settings["basePrice"], CultureInfo.InvariantCulture);
+        earning = float.Parse(settings["baseEarnings"], CultureInfo.InvariantCulture);
         priceProgress = 1 + (int.Parse(settings["priceProgress"]) / 100.0f);
         fillSpeed = (1000 * int.Parse(settings["baseFillSpeed"])) / BPModel.speed;
         name = settings["name"];
@@ -135,7 +136,7 @@ public class BusinessModel : IComparable {
         }
         price = 0;
         for (int i = quantity; i <= quantity + buyQuantity - 1; i ++) {
-			priceMulti = float.Parse(priceMultipliers[BPModel.GetBusinessLevel(i)]);
+			priceMulti = float.Parse(priceMultipliers[BPModel.GetBusinessLevel(i)], CultureInfo.InvariantCulture);
 			price += basePrice * Math.Pow(priceProgress, i * priceMulti);
 
             if (buyQuantity > 100 && price > BPModel.money) {
@@ -234,8 +235,8 @@ public class BusinessModel : IComparable {
 		earning = 0;
         for (int i = 1; i <= quantity; i ++) {
 			int level = BPModel.GetBusinessLevel(i);
-			earningsMulti =  float.Parse(earningMultipliers[level]);
-			earning += earningsMulti * double.Parse(settings["baseEarnings"]);
+			earningsMulti =  float.Parse(earningMultipliers[level], CultureInfo.InvariantCulture);
+			earning += earningsMulti * double.Parse(settings["baseEarnings"], CultureInfo.InvariantCulture);
 		}
         
         earning *= upgradeEarningsMultiplier;

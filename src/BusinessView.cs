@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -60,7 +61,7 @@ public class BusinessView : MonoBehaviour
 		{
 			nameTb.text = model.name;
 			// Before the first purchase, the label shows the base price from the settings strings.
-			moneyData = Utils.FormatMoney(double.Parse(model.settings["basePrice"]));
+			moneyData = Utils.FormatMoney(double.Parse(model.settings["basePrice"], CultureInfo.InvariantCulture));
 			priceTb.text = "$" + moneyData["quantity"] + " " + moneyData["text"];
 
 			icon1.sprite = BPGame.instance.iconSprites[model.id-1];

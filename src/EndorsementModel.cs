@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class EndorsementModel : IComparable {
@@ -24,7 +25,7 @@ public class EndorsementModel : IComparable {
         effect = int.Parse(settings["effect"]);
         stateId = int.Parse(settings["state"]);
         characterId = int.Parse(settings["characterId"]);
-        price = float.Parse(settings["price"]);
+        price = float.Parse(settings["price"], CultureInfo.InvariantCulture);
         description = settings["description"];
         name = settings["name"];
     }
@@ -34,7 +35,7 @@ public class EndorsementModel : IComparable {
     ///////////////////////////////////
     public int Update () {
         canBuy = price <= BPModel.money;
-        unlocked = canBuy && (stateId <= BPModel.realState);
+        unlocked = (stateId <= BPModel.realState);
         if (canBuy && !haveIt && unlocked) {
             return 1;
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -36,7 +37,7 @@ public class EndorsementView : MonoBehaviour
 			percentTb.text = "+"+model.effect+"%";
 			percentTb2.text = "+" + model.effect +"%";
 	      	
-	      	moneyData = Utils.FormatMoney(double.Parse(model.settings["price"]));
+	      	moneyData = Utils.FormatMoney(double.Parse(model.settings["price"], CultureInfo.InvariantCulture));
 	      	priceTb.text = "$" + moneyData["quantity"] + " " + moneyData["text"];
 	      	
 	      	avatar.sprite = BPGame.instance.characterSprites[model.characterId-1];

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class ManagerModel {
@@ -26,8 +27,8 @@ public class ManagerModel {
         characterId = int.Parse(settings["characterId"]);
         description = settings["description"];
         action = settings["action"];
-        value = float.Parse(settings["value"]);
-        salary = float.Parse(settings["salary"]);
+        value = float.Parse(settings["value"], CultureInfo.InvariantCulture);
+        salary = float.Parse(settings["salary"], CultureInfo.InvariantCulture);
     }
     
     ///////////////////////////////////

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine.UI;
 
 public class ManagerView : MonoBehaviour {
@@ -24,7 +25,7 @@ public class ManagerView : MonoBehaviour {
 			descriptionTb.text = model.description;
 			// The salary is kept as text in settings and parsed; a value that does not parse
 			// throws here.
-			Dictionary<string, string> moneyFormat = Utils.FormatMoney(double.Parse(model.settings ["salary"]));
+			Dictionary<string, string> moneyFormat = Utils.FormatMoney(double.Parse(model.settings ["salary"], CultureInfo.InvariantCulture));
 			salaryTb.text = "$" + moneyFormat ["quantity"] + " " + moneyFormat ["text"];
 			avatar.sprite = BPGame.instance.characterSprites[model.characterId - 1];
 			avatar.SetNativeSize();

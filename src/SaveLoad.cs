@@ -10,7 +10,6 @@ public class SaveLoad {
 
     public static bool Save() {
 		BinaryFormatter bf = new BinaryFormatter();
-		FileStream file = File.Create(Application.persistentDataPath + "/bpData.dat");
 		
 		try {
             data = new GameData();
@@ -69,8 +68,10 @@ public class SaveLoad {
         }
 		catch(Exception ex) {
 			Debug.Log(ex.Message);
+			return false;
 		}
 
+		FileStream file = File.Create(Application.persistentDataPath + "/bpData.dat");
 		bf.Serialize(file, data);
 		file.Close();
 
@@ -81,7 +82,12 @@ public class SaveLoad {
 		if (File.Exists(Application.persistentDataPath + "/bpData.dat")) {
 			BinaryFormatter bf = new BinaryFormatter();
 			FileStream file = File.Open(Application.persistentDataPath + "/bpData.dat", FileMode.Open);
+			try {
             data = (GameData)bf.Deserialize(file);
+			}
+			finally {
+				file.Close();
+			}
 
 			if (data.currentState > 50 || data.currentState < 1) {
 				data.currentState = 1;
@@ -89,8 +95,6 @@ public class SaveLoad {
 				data.groupProgress = 0;
 				data.gamePhase = 2;
 			}
-
-			file.Close();
 		}
 	}
 }

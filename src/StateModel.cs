@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class StateModel {
@@ -24,8 +25,8 @@ public class StateModel {
         population = settings["population"];
         likes = settings["likes"];
         abbreviation = settings["abbreviation"];
-        politicsSpeed = float.Parse(settings["politicsSpeed"]);
-        politicsEffect = float.Parse(settings["politicsEffect"]);
+        politicsSpeed = float.Parse(settings["politicsSpeed"], CultureInfo.InvariantCulture);
+        politicsEffect = float.Parse(settings["politicsEffect"], CultureInfo.InvariantCulture);
         string[] a = {","};
         stateVoterGroups = settings["voterGroups"].Split(a, StringSplitOptions.None);
         businesses = settings["businesses"].Split(a, StringSplitOptions.None);

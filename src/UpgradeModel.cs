@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class UpgradeModel {
@@ -25,8 +26,8 @@ public class UpgradeModel {
         name = settings["name"];
         description = ((BusinessModel)BPModel.businesses[businessId - 1]).name + " Profit x3";
         action = settings["action"];
-        value = float.Parse(settings["value"]);
-        price = float.Parse(settings["price"]);
+        value = float.Parse(settings["value"], CultureInfo.InvariantCulture);
+        price = float.Parse(settings["price"], CultureInfo.InvariantCulture);
     }
     
     ///////////////////////////////////

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine.UI;
 
 public class UpgradeView : MonoBehaviour {
@@ -25,7 +26,7 @@ public class UpgradeView : MonoBehaviour {
 			descriptionTb.text = model.description;
 			// The price is kept as text in settings and parsed; a value that does not parse throws
 			// here.
-			Dictionary<string, string> moneyFormat = Utils.FormatMoney(double.Parse(model.settings["price"]));
+			Dictionary<string, string> moneyFormat = Utils.FormatMoney(double.Parse(model.settings["price"], CultureInfo.InvariantCulture));
 			priceTb.text = "$" + moneyFormat ["quantity"] + " " + moneyFormat ["text"];
 			// The icon is chosen by the upgrade's 1-based business id.
 			icon.sprite = BPGame.instance.iconSprites[model.businessId - 1];

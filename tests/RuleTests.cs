@@ -340,6 +340,33 @@ public class RuleTests {
         Assert.Equal(10, BPModel.stateBusinesses.Count);
     }
 
+    [Fact]
+    public void ASaveThatFailsKeepsTheOldSaveAndSaysSo() {
+        BPModel.money = 123.5;
+        Assert.True(SaveLoad.Save());
+        BPModel.money = 999;
+        BPModel.upgrades.Add("not an upgrade");
+        Assert.False(SaveLoad.Save());
+        SaveLoad.Load();
+        Assert.Equal(123.5, SaveLoad.data.money);
+        Assert.Equal(BPModel.activities.Count, SaveLoad.data.activityQuantities.Length);
+    }
+
+    [Fact]
+    public void TheDataReadsTheSameWhereACommaIsTheDecimalPoint() {
+        float time = ((ActivityModel)BPModel.activities[0]).totalTime;
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try {
+            Fresh();
+            Assert.Equal(1.02f, ((StateModel)BPModel.states[1]).politicsSpeed);
+            Assert.Equal(time, ((ActivityModel)BPModel.activities[0]).totalTime);
+        }
+        finally {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
+
     /// <summary>
     /// A saved state out of 1..50 (as saved while a phase was won) loads as phase 2's first state.
     /// </summary>
