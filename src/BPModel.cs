@@ -248,21 +248,21 @@ public class BPModel : MonoBehaviour
 		currentTime = Utils.Now ();
 		passedTime = currentTime - pauseTime;
 		awayEarnings = 0;
-		float adBoost1 = 0;
+		float boostedShare = 0;
 
-		// Uses the boost state saved before pausing; adBoost1 is the fraction of the away time
+		// Uses the boost state saved before pausing; boostedShare is the fraction of the away time
 		// that was boosted.
 		if (adBoostStartTime != -1) {
 			double time = currentTime - adBoostStartTime;
 			adBoostTimeLeft = adBoostTotalTime - time;
 			if (adBoostTimeLeft > 0) {
-				adBoost1 = 1;
+				boostedShare = 1;
 			}
 			else {
 				// Once the boost ran out while away, the overrun is subtracted; e.g. 30 s away
 				// with 10 s boost left gives 1 - 20/30 = 1/3.
 				double fullBoostTime = -adBoostTimeLeft;
-				adBoost1 = 1 - (float)(fullBoostTime / passedTime);
+				boostedShare = 1 - (float)(fullBoostTime / passedTime);
 			}
 		}
 
@@ -270,8 +270,8 @@ public class BPModel : MonoBehaviour
 		try {
 			for (int i = 0; i < businesses.Count; i++) {
 				double earnings = ((BusinessModel)businesses [i]).ProgressOnReturn ();
-				double rewardEarnings = earnings * adBoost1;
-				// Boosted earnings count twice and the rest once, e.g. 90 earned with adBoost1 1/3
+				double rewardEarnings = earnings * boostedShare;
+				// Boosted earnings count twice and the rest once, e.g. 90 earned with boostedShare 1/3
 				// gives 60 + 60 = 120.
 				awayEarnings += (earnings - rewardEarnings) + rewardEarnings * 2;
 			}
@@ -345,13 +345,13 @@ public class BPModel : MonoBehaviour
 
 		// A save with no active business has every business deactivated, so the current state's
 		// set is rebuilt.
-		if (CountActiveBusiesses () == 0) {
+		if (CountActiveBusinesses () == 0) {
 			ActivateStateModels ();
 		}
 		SortStateBusinesses ();
 	}
 
-	public static int CountActiveBusiesses() {
+	public static int CountActiveBusinesses() {
 		int result = 0;
 		
 		for (int i = 0; i < businesses.Count; i++) {
@@ -482,10 +482,10 @@ public class BPModel : MonoBehaviour
 			return;
 		}
 
-		float activityBoost1 = (float)adBoost2;
+		float politicsAdBoost = (float)adBoost2;
 		// Endorsement boost is a percentage: activityBoost 50 with effect 2, an ad boost of 2 and
 		// stateEffect 1 adds 1.5 * 2 * 2 * 1 = 6.
-		groupProgress += (1 + activityBoost / 100f) * activity.effect * activityBoost1 * stateEffect;
+		groupProgress += (1 + activityBoost / 100f) * activity.effect * politicsAdBoost * stateEffect;
 		// Progress is clamped to convinceFactor so the equality check below can fire.
 		groupProgress = Math.Min (groupProgress, (float)((VoterGroupModel)voterGroups[currentGroupId - 1]).convinceFactor);
 		

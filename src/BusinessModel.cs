@@ -249,8 +249,8 @@ public class BusinessModel : IComparable {
         double totalEarnings = 0;
         if (isWorking) {
             double timeElapsed = BPModel.currentTime - workStartTime;
-            double parcialResult = timeElapsed / fillSpeed;
-            int possibleEarnings = (int)parcialResult;
+            double partialResult = timeElapsed / fillSpeed;
+            int possibleEarnings = (int)partialResult;
             if (!hasRunningManager && possibleEarnings > 1) {
                 possibleEarnings = 1;
             }
@@ -259,8 +259,8 @@ public class BusinessModel : IComparable {
 
             if (hasRunningManager) {
                 if (possibleEarnings > 0) {
-                    float reminder = (float)(parcialResult - possibleEarnings);
-                    workStartTime = BPModel.currentTime - (reminder * fillSpeed);
+                    float remainder = (float)(partialResult - possibleEarnings);
+                    workStartTime = BPModel.currentTime - (remainder * fillSpeed);
                 }
             }
             else if (!hasRunningManager && possibleEarnings > 0) {
