@@ -5,7 +5,7 @@ using Xunit;
 using static Session;
 
 /// <summary>
-/// One short test for each job that the game offers (JOBS.md), played through the example.
+/// One short test for each job that the game offers, played through the example.
 /// </summary>
 public class JobTests {
     const string Row = "business/grid/BusinessRow(Clone)#";
@@ -24,7 +24,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job01_NewGameListsStateOneAndGreets() {
+    public void NewGameListsStateOneAndGreets() {
         using (Session g = new Session(Play.NewFolder())) {
             g.Do("wait 0.2");
             string s = g.Show();
@@ -45,7 +45,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job02_RunBusinessEarnsAfterItsFill() {
+    public void RunBusinessEarnsAfterItsFill() {
         using (Session g = new Session(Play.NewFolder())) {
             Assert.Contains("clicked box", g.Click(Row + "1/box"));
             Assert.Contains("can't click: disabled", g.Click(Row + "1/box"));
@@ -59,7 +59,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job03_BuyRaisesQuantityLevelsAndMultiplies() {
+    public void BuyRaisesQuantityLevelsAndMultiplies() {
         using (Session g = Loaded(d => { d.money = 10000; d.businessQuantities[1] = 9; })) {
             g.Click(Row + "3/box");
             string s = g.Show();
@@ -82,7 +82,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job04_ManagerTakesSalaryAndRunsTheBusiness() {
+    public void ManagerTakesSalaryAndRunsTheBusiness() {
         Session g = Loaded(d => d.money = 1000);
         using (g) {
             g.Do("call BPGame.MenuItemSelected managers");
@@ -99,7 +99,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job05_UpgradeTriplesEarnings() {
+    public void UpgradeTriplesEarnings() {
         using (Session g = Loaded(d => d.money = 1000)) {
             g.Do("call BPGame.MenuItemSelected upgrades");
             Assert.Equal("Lemonade Stand Profit x3", Text(g.Show(), "UpgradeRow(Clone)#1/descriptionTb"));
@@ -117,7 +117,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job06_SupporterBoostsActivities() {
+    public void SupporterBoostsActivities() {
         Session g = Loaded(d => d.money = 1000);
         using (g) {
             g.Do("call BPGame.MenuItemSelected endorsements");
@@ -142,7 +142,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job07_ActivitiesConvinceGroupsAndWinTheState() {
+    public void ActivitiesConvinceGroupsAndWinTheState() {
         using (Session g = Loaded(d => { d.money = 1000; d.currentGroup = 3; d.groupProgress = 10; })) {
             g.Do("call BPGame.MenuItemSelected localPolitics");
             g.Click(Shake);
@@ -172,7 +172,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job07_LastStateWinsThePhase() {
+    public void LastStateWinsThePhase() {
         Session g = Loaded(d => { To(d, 50); d.money = 1000; d.currentGroup = 4; d.groupProgress = 499; });
         using (g) {
             g.Do(Fast);
@@ -193,7 +193,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job08_MapColorsStatesAndOpensPolitics() {
+    public void MapColorsStatesAndOpensPolitics() {
         using (Session g = Loaded(d => To(d, 3))) {
             g.Do("call BPGame.ToggleCrest");
             string s = g.Show();
@@ -211,7 +211,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job09_ProfileTotalsAndMuteKept() {
+    public void ProfileTotalsAndMuteKept() {
         Session g = Loaded(d => { To(d, 3); d.totalMoney = 1234.5; d.endorsements[0] = true; });
         using (g) {
             g.Do("call BPGame.ToggleProfile");
@@ -235,7 +235,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job10_MenuStarsBlinkAndFooterToggles() {
+    public void MenuStarsBlinkAndFooterToggles() {
         using (Session g = Loaded(d => d.money = 1000)) {
             string[] fiveShows = Enumerable.Repeat(new[] { "wait 0.12", "show" }, 5).SelectMany(c => c).ToArray();
             Assert.InRange(Regex.Matches(g.Do(fiveShows), @"menuButtonImage \[menuButton1\]").Count, 1, 4);
@@ -262,7 +262,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job11_HelpShowsHeaderAndBody() {
+    public void HelpShowsHeaderAndBody() {
         string s = Play.Run(Play.NewFolder(), "call BPGame.ShowHelp business", "show", "call BPGame.ShowHelp map", "show");
         Assert.Contains("helpWindow/window/headerTb: Businesses", s);
         Assert.Contains("helpWindow/window/bodyTb: Tap a business to run it", s);
@@ -271,7 +271,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job12_TvBoostDoublesUpToTheLimit() {
+    public void TvBoostDoublesUpToTheLimit() {
         using (Session g = new Session(Play.NewFolder())) {
             g.Do("call BPGame.OpenTv");
             g.Click("tvWindow/window/businessBtn");
@@ -295,7 +295,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job13_SaveAndWelcomeBack() {
+    public void SaveAndWelcomeBack() {
         string folder = Play.NewFolder();
         using (Session g = new Session(folder)) {
             g.Do("call BPGame.OpenTv");
@@ -314,7 +314,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job14_TutorialLeadsThePlayer() {
+    public void TutorialLeadsThePlayer() {
         const string Box = "business/box/bodyTb";
         string folder = Play.NewFolder();
         using (Session g = new Session(folder)) {
@@ -352,7 +352,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job15_LinksGoToThePlatform() {
+    public void LinksGoToThePlatform() {
         string s = Play.Run(Play.NewFolder(), "call BPGame.GotoSite", "call BPGame.GotoTwitter", "call BPGame.GotoFacebook", "call BPGame.GotoGooglePlay", "call BPGame.GotoAppStore");
         Assert.Contains("OpenURL: http://www.examplegamestudio.example", s);
         Assert.Contains("OpenURL: twitter://user?screen_name=examplegamestudio", s);
@@ -362,7 +362,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job16_PurchaseEffectFallsAndGoes() {
+    public void PurchaseEffectFallsAndGoes() {
         using (Session g = Loaded(d => d.money = 100)) {
             Assert.DoesNotContain("Particle(Clone)", g.Show());
             g.Click(Row + "1/buyButton");
@@ -373,7 +373,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job17_SpeedDividesTimes() {
+    public void SpeedDividesTimes() {
         using (Session g = Loaded(d => d.businessQuantities[1] = 1)) {
             g.Do("call BPGame.MenuItemSelected localPolitics");
             // Five toggles go round once (x1, x2, x5, x10, x100); the sixth leaves x2.
@@ -388,7 +388,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job18_HeaderFollowsMoneyStateAndBars() {
+    public void HeaderFollowsMoneyStateAndBars() {
         using (Session g = Loaded(d => { d.money = 100; d.groupProgress = 4; })) {
             string s = g.Show();
             Assert.Equal("$100.00", Text(s, "header/moneyTb"));

@@ -4,9 +4,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The slips mended for issue 5; each test fails on the line before its mend.
+/// Where a business row places its icons, and which group the politics bar starts from.
 /// </summary>
-public class SlipTests {
+public class ViewTests {
     [Fact]
     public void BothIconsArePlacedFromTheSpritesSize() {
         RuleTests.Fresh();
